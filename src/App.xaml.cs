@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace PhysicsIxbelia
+{
+    /// <summary>
+    /// Логика взаимодействия для App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+
+}
