@@ -17,5 +17,10 @@ namespace PhysicsIxbelia
             scheduleCreating.Show();
             this.Close();
         }
+
+        private void CloseProgram(object sender, RoutedEventArgs e)
+        {
+            Application.Current.Shutdown();
+        }
     }
 }
