@@ -236,33 +236,31 @@ Console.WriteLine(""Hello, World!"");
                             ScheduleSelectionTextBlock.Text = pavilion_converter.Convert((content.DataContext as Schedule).Pavilion, null, null, null).ToString();
                             break;
                     }
-                    // Combo index plus one is taken as the entity Id, so this holds only while
-                    // each combo lists items in Id order with Ids 1, 2, 3 and no gaps; after a
-                    // deletion the wrong item, or none, is selected.
-                    ThisMainTeacherComboBox.SelectedIndex = (content.DataContext as Schedule).Teacher.Id - 1;
-                    ThisMainClassTimeComboBox.SelectedIndex = (content.DataContext as Schedule).ClassTime.Id - 1;
-                    ThisMainSubjectComboBox.SelectedIndex = (content.DataContext as Schedule).Subject.Id - 1;
-                    ThisMainGroupComboBox.SelectedIndex = (content.DataContext as Schedule).Group.Id - 1;
-                    ThisMainPavilionComboBox.SelectedIndex = (content.DataContext as Schedule).Pavilion.Id - 1;
+                    // Each combo selects the item whose Id the entry holds; an Id that no item
+                    // has leaves that combo with no selection.
+                    ThisMainTeacherComboBox.SelectedValue = (content.DataContext as Schedule).Teacher.Id;
+                    ThisMainClassTimeComboBox.SelectedValue = (content.DataContext as Schedule).ClassTime.Id;
+                    ThisMainSubjectComboBox.SelectedValue = (content.DataContext as Schedule).Subject.Id;
+                    ThisMainGroupComboBox.SelectedValue = (content.DataContext as Schedule).Group.Id;
+                    ThisMainPavilionComboBox.SelectedValue = (content.DataContext as Schedule).Pavilion.Id;
                 }
             }
         }
         private void AddMainScheduleButton_Click(object sender, RoutedEventArgs e)
         {
-            // All five combos must be chosen; the ternaries below then always take the index
-            // branch.
+            // All five combos must be chosen; the ternaries below then always take the
+            // SelectedValue branch.
             if (ThisMainClassTimeComboBox.SelectedIndex != -1 && ThisMainGroupComboBox.SelectedIndex != -1 &&
                 ThisMainPavilionComboBox.SelectedIndex != -1 && ThisMainSubjectComboBox.SelectedIndex != -1 &&
                 ThisMainTeacherComboBox.SelectedIndex != -1)
             {
                 Schedule newSchedule = new Schedule();
-                // Id is index plus one, e.g. the third item (index 2) becomes Id 3; this assumes
-                // the same gap-free, Id-ordered list as the selection handler.
-                newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex == -1 ? newSchedule.ClassTime.Id = -1 : ThisMainClassTimeComboBox.SelectedIndex + 1;
-                newSchedule.Group.Id = ThisMainGroupComboBox.SelectedIndex != -1 ? ThisMainGroupComboBox.SelectedIndex + 1 : -1;
-                newSchedule.Pavilion.Id = ThisMainPavilionComboBox.SelectedIndex != -1 ? ThisMainPavilionComboBox.SelectedIndex + 1 : -1;
-                newSchedule.Subject.Id = ThisMainSubjectComboBox.SelectedIndex != -1 ? ThisMainSubjectComboBox.SelectedIndex + 1 : -1;
-                newSchedule.Teacher.Id = ThisMainTeacherComboBox.SelectedIndex != -1 ? ThisMainTeacherComboBox.SelectedIndex + 1 : -1;
+                // Each Id is the chosen item's own Id, which the combo gives as its SelectedValue.
+                newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex == -1 ? newSchedule.ClassTime.Id = -1 : (int)ThisMainClassTimeComboBox.SelectedValue;
+                newSchedule.Group.Id = ThisMainGroupComboBox.SelectedIndex != -1 ? (int)ThisMainGroupComboBox.SelectedValue : -1;
+                newSchedule.Pavilion.Id = ThisMainPavilionComboBox.SelectedIndex != -1 ? (int)ThisMainPavilionComboBox.SelectedValue : -1;
+                newSchedule.Subject.Id = ThisMainSubjectComboBox.SelectedIndex != -1 ? (int)ThisMainSubjectComboBox.SelectedValue : -1;
+                newSchedule.Teacher.Id = ThisMainTeacherComboBox.SelectedIndex != -1 ? (int)ThisMainTeacherComboBox.SelectedValue : -1;
 
                 ScheduleManager manager = new ScheduleManager();
                 if (manager.AddSchedule(newSchedule))
@@ -299,13 +297,13 @@ Console.WriteLine(""Hello, World!"");
                 {
                     Schedule newSchedule = new Schedule();
                     newSchedule.Id = selectedSchedule.Id;
-                    // Same index-to-Id mapping as in Add; the row Id comes from the grid selection
-                    // so the manager updates that row rather than inserting.
-                    newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex != -1 ? ThisMainClassTimeComboBox.SelectedIndex + 1 : -1;
-                    newSchedule.Group.Id = ThisMainGroupComboBox.SelectedIndex != -1 ? ThisMainGroupComboBox.SelectedIndex + 1 : -1;
-                    newSchedule.Pavilion.Id = ThisMainPavilionComboBox.SelectedIndex != -1 ? ThisMainPavilionComboBox.SelectedIndex + 1 : -1;
-                    newSchedule.Subject.Id = ThisMainSubjectComboBox.SelectedIndex != -1 ? ThisMainSubjectComboBox.SelectedIndex + 1 : -1;
-                    newSchedule.Teacher.Id = ThisMainTeacherComboBox.SelectedIndex != -1 ? ThisMainTeacherComboBox.SelectedIndex + 1 : -1;
+                    // Same Id rule as in Add; the row Id comes from the grid selection so the
+                    // manager updates that row rather than inserting.
+                    newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex != -1 ? (int)ThisMainClassTimeComboBox.SelectedValue : -1;
+                    newSchedule.Group.Id = ThisMainGroupComboBox.SelectedIndex != -1 ? (int)ThisMainGroupComboBox.SelectedValue : -1;
+                    newSchedule.Pavilion.Id = ThisMainPavilionComboBox.SelectedIndex != -1 ? (int)ThisMainPavilionComboBox.SelectedValue : -1;
+                    newSchedule.Subject.Id = ThisMainSubjectComboBox.SelectedIndex != -1 ? (int)ThisMainSubjectComboBox.SelectedValue : -1;
+                    newSchedule.Teacher.Id = ThisMainTeacherComboBox.SelectedIndex != -1 ? (int)ThisMainTeacherComboBox.SelectedValue : -1;
 
                     ScheduleManager manager = new ScheduleManager();
                     if (manager.UpdateSchedule(newSchedule))
