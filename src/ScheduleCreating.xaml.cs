@@ -108,6 +108,11 @@ Console.WriteLine(""Hello, World!"");
                     // other items changed on the other tabs.
                     this.DataContext = schedule_MainViewModel;
                     (this.DataContext as MainViewModel).LoadSchedule();
+                    (this.DataContext as MainViewModel).LoadTeachers();
+                    (this.DataContext as MainViewModel).LoadSubject();
+                    (this.DataContext as MainViewModel).LoadGroup();
+                    (this.DataContext as MainViewModel).LoadClassTimes();
+                    (this.DataContext as MainViewModel).LoadPavilion();
                 }
             }
             else if (Teachers.IsSelected)
