@@ -32,9 +32,9 @@ namespace PhysicsIxbelia
             class_viewModel = new ClassTimeViewModel();
             subject_viewModel = new SubjectViewModel();
             pavilionViewModel = new PavilionViewModel();
-            this.DataContext = schedule_MainViewModel;
             ThisMainTeacherComboBox.Items.Clear();
             ThisMainClassTimeComboBox.Items.Clear();
+            this.DataContext = schedule_MainViewModel;
             string markdown = @"
 # Заголовок первого уровня
 ## Заголовок второго уровня
