@@ -29,25 +29,18 @@ namespace System.Data.OleDb
 
     public class OleDbParameter
     {
+        // Parameters are bound by position, so the name is not kept.
         public OleDbParameter(string name, object value)
         {
-            ParameterName = name;
             Value = value;
         }
-
-        public string ParameterName { get; }
 
         public object Value { get; }
     }
 
     public class OleDbParameterCollection : List<OleDbParameter>
     {
-        public OleDbParameter AddWithValue(string name, object value)
-        {
-            var parameter = new OleDbParameter(name, value);
-            Add(parameter);
-            return parameter;
-        }
+        public void AddWithValue(string name, object value) => Add(new OleDbParameter(name, value));
     }
 
     public class OleDbCommand : IDisposable
