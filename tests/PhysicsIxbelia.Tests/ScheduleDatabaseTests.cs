@@ -1,3 +1,4 @@
+using PhysicsIxbelia.BusinessLogic.Converter;
 using PhysicsIxbelia.BusinessLogic.Managers;
 using PhysicsIxbelia.Data;
 using PhysicsIxbelia.ViewModel;
@@ -162,6 +163,67 @@ namespace PhysicsIxbelia.Tests
 
             Assert.True(manager.DeleteSchedule(read.Id));
             Assert.Empty(manager.GetAllScheduleList());
+        }
+
+        [Fact]
+        public void The_schedule_tabs_header_filters_match_the_text_that_the_grid_shows()
+        {
+            new TeacherManager().AddTeacher(new Teacher { Last_name = "Иванов", First_name = "Иван", Patronymic = "Иванович" });
+            new TeacherManager().AddTeacher(new Teacher { Last_name = "Петров", First_name = "Пётр", Patronymic = "Петрович" });
+            new SubjectManager().AddSubject(new Subject { Name = "Физика", Type = 0 });
+            new SubjectManager().AddSubject(new Subject { Name = "Оптика", Type = 1 });
+            new GroupManager().AddGroup(new Group { Number = 101 });
+            new GroupManager().AddGroup(new Group { Number = 102 });
+            new ClassTimeManager().AddClassTime(new ClassTime { StartLesson = new DateTime(2026, 12, 14, 8, 30, 0), EndLesson = new DateTime(2026, 12, 14, 10, 5, 0), DayWeek = 0, EvenNumberedWeek = false });
+            new ClassTimeManager().AddClassTime(new ClassTime { StartLesson = new DateTime(2026, 12, 14, 10, 15, 0), EndLesson = new DateTime(2026, 12, 14, 11, 50, 0), DayWeek = 2, EvenNumberedWeek = true });
+            new PavilionManager().AddPavilion(new Pavilion { Marking = "2", Auditorium = "105" });
+            new PavilionManager().AddPavilion(new Pavilion { Marking = "3", Auditorium = "210" });
+            for (int row = 0; row < 2; row++)
+            {
+                new ScheduleManager().AddSchedule(new Schedule
+                {
+                    Teacher = new TeacherManager().GetAllTeacherList()[row],
+                    Subject = new SubjectManager().GetAllSubjectList()[row],
+                    Group = new GroupManager().GetAllGroupList()[row],
+                    ClassTime = new ClassTimeManager().GetAllClassTimes()[row],
+                    Pavilion = new PavilionManager().GetAllPavilionList()[row]
+                });
+            }
+
+            var viewModel = new MainViewModel();
+            Assert.Equal(2, viewModel.FilteredSchedules.Count);
+            Schedule first = viewModel.FilteredSchedules[0], second = viewModel.FilteredSchedules[1];
+            Assert.Equal("10:15 - 11:50", second.FormattedClassTime);
+            Assert.Equal(second.FormattedClassTime, new TimeConverter().Convert(second.ClassTime, null, null, null));
+            Assert.Equal("3210", new PavilionConverter().Convert(second.Pavilion, null, null, null));
+
+            // Each filter as its header box sets it, to part of one entry's text, then cleared.
+            var filters = new (Action<string> Set, string Text, Schedule Left)[]
+            {
+                (text => viewModel.IdFilter = text, second.Id.ToString(), second),
+                (text => viewModel.TeacherFilter = text, "Иванов", first),
+                (text => viewModel.SubjectNameFilter = text, "Опт", second),
+                (text => viewModel.SubjectTypeFilter = text, "Лаборат", second),
+                (text => viewModel.GroupFilter = text, "101", first),
+                (text => viewModel.TimeFilter = text, "10:15 - 11", second),
+                (text => viewModel.DayFilter = text, "Понедельник", first),
+                (text => viewModel.ParityFilter = text, "Четная", second),
+                (text => viewModel.PavilionFilter = text, "3210", second)
+            };
+            foreach (var filter in filters)
+            {
+                filter.Set(filter.Text);
+                Assert.Same(filter.Left, Assert.Single(viewModel.FilteredSchedules));
+                filter.Set("");
+                Assert.Equal(2, viewModel.FilteredSchedules.Count);
+            }
+
+            viewModel.TeacherFilter = "Иванов";
+            viewModel.ParityFilter = "Четная";
+            Assert.Empty(viewModel.FilteredSchedules);
+            viewModel.TeacherFilter = "";
+            viewModel.ParityFilter = "";
+            Assert.Equal(new[] { first, second }, viewModel.FilteredSchedules);
         }
 
         [Fact]
