@@ -40,10 +40,6 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
 
                     command.ExecuteNonQuery();
                 }
-                // This close is skipped when ExecuteNonQuery throws, so after a failed insert the
-                // connection stays open until the next call closes it.
-                _appDbContext.CloseConnection();
-
                 // True means the command ran without throwing. It does not check the number of
                 // rows affected.
                 return true;
@@ -54,6 +50,10 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 // is not visible in the WPF window.
                 Console.WriteLine("Ошибка при вставке данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -132,13 +132,15 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                     command.Parameters.Add(new OleDbParameter("Id", id));
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -160,19 +162,21 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception)
             {
                 return false;
             }
+            finally
+            {
+                _appDbContext.CloseConnection();
+            }
         }
 
         /// <summary>
-        /// Returns null when no row matches the id or when any error occurs, and swallows the
-        /// exception silently.
+        /// Returns null when no row matches the id or when any error occurs, and writes the error to
+        /// the console as the other reads do.
         /// </summary>
         public ClassTime GetClassTimeById(int id)
         {
@@ -209,10 +213,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine("Ошибка при получении данных: " + ex.Message);
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return classTime;

@@ -45,8 +45,6 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
             }
             finally
             {
-                // Unlike AddClassTime, this method closes the connection in finally, so it is
-                // closed on failure too.
                 _appDbContext.CloseConnection();
             }
         }
@@ -84,8 +82,7 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
         }
 
         /// <summary>
-        /// Returns true even when no row matched the id. The close below is skipped if the command
-        /// throws.
+        /// Returns true even when no row matched the id.
         /// </summary>
         public bool DeleteGroup(int id)
         {
@@ -102,13 +99,15 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                     command.Parameters.Add(new OleDbParameter("Id", id));
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
         public bool DeleteAllGroups()
@@ -125,13 +124,15 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -165,12 +166,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
-
             }
             catch (Exception)
             {
                 return null;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return group;
@@ -207,14 +210,15 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                // This close is skipped on exceptions, and the reader's using block has already
-                // ended by then.
-                _appDbContext.CloseConnection();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при извлечении данных: " + ex.Message);
                 return null;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return groups;

@@ -32,15 +32,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
 
                     command.ExecuteNonQuery();
                 }
-                // This close is skipped when the insert throws.
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при вставке данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -94,14 +95,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                     command.Parameters.Add(new OleDbParameter("Id", id));
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при удалении данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -119,14 +122,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при удалении всех данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -162,11 +167,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при получении данных: " + ex.Message);
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return pavilion;
@@ -203,11 +211,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при получении всех данных: " + ex.Message);
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return pavilionList;

@@ -43,14 +43,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
 
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при вставке данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -125,14 +127,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                     command.Parameters.Add(new OleDbParameter("Id", id));
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при удалении данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -154,14 +158,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     command.ExecuteNonQuery();
                 }
-                _appDbContext.CloseConnection();
-
                 return true;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при удалении всех данных: " + ex.Message);
                 return false;
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
         }
 
@@ -210,11 +216,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при получении данных: " + ex.Message);
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             return schedule;
@@ -261,11 +270,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                         }
                     }
                 }
-                _appDbContext.CloseConnection();
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Ошибка при получении данных: " + ex.Message);
+            }
+            finally
+            {
+                _appDbContext.CloseConnection();
             }
 
             // On error the list holds only the rows built before the failure.
