@@ -25,6 +25,23 @@ namespace System.Data.OleDb
         public void Open() => Sqlite.Open();
 
         public void Close() => Sqlite.Close();
+
+        public OleDbTransaction BeginTransaction() => new OleDbTransaction(Sqlite.BeginTransaction());
+    }
+
+    // Disposed without Commit, it rolls its commands back.
+    public class OleDbTransaction : IDisposable
+    {
+        internal readonly SqliteTransaction Sqlite;
+
+        internal OleDbTransaction(SqliteTransaction sqlite)
+        {
+            Sqlite = sqlite;
+        }
+
+        public void Commit() => Sqlite.Commit();
+
+        public void Dispose() => Sqlite.Dispose();
     }
 
     public class OleDbParameter
@@ -57,6 +74,12 @@ namespace System.Data.OleDb
         {
             this.commandText = commandText;
             command = connection.Sqlite.CreateCommand();
+        }
+
+        public OleDbCommand(string commandText, OleDbConnection connection, OleDbTransaction transaction)
+            : this(commandText, connection)
+        {
+            command.Transaction = transaction.Sqlite;
         }
 
         public OleDbParameterCollection Parameters { get; } = new OleDbParameterCollection();

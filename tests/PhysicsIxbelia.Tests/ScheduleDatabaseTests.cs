@@ -264,6 +264,10 @@ namespace PhysicsIxbelia.Tests
             Schedule read = Assert.Single(manager.GetAllScheduleList());
             Assert.Null(read.Teacher);
             Assert.Equal("Физика", read.Subject.Name);
+
+            // Its update fails on the missing teacher, and the entry stays as it was.
+            Assert.False(manager.UpdateSchedule(read));
+            Assert.Equal(read.Id, Assert.Single(manager.GetAllScheduleList()).Id);
         }
 
         [Fact]

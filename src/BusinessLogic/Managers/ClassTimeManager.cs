@@ -74,15 +74,16 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     _appDbContext.OpenConnection();
                 }
-                // The two commands are not wrapped in a transaction. If the insert fails after the
-                // delete has succeeded, the row is gone and the method returns false.
-                using (var deleteCommand = new OleDbCommand(deleteQuery, _appDbContext.Connection_to_DB))
+                // The two commands share a transaction. If the insert fails after the delete has
+                // succeeded, disposing the transaction without Commit brings the row back.
+                using (var transaction = _appDbContext.Connection_to_DB.BeginTransaction())
+                using (var deleteCommand = new OleDbCommand(deleteQuery, _appDbContext.Connection_to_DB, transaction))
                 {
                     deleteCommand.Parameters.Add(new OleDbParameter("Id", classTime.Id));
                     int rowsAffected = deleteCommand.ExecuteNonQuery();
                     if (rowsAffected > 0)
                     {
-                        using (var insertCommand = new OleDbCommand(insertQuery, _appDbContext.Connection_to_DB))
+                        using (var insertCommand = new OleDbCommand(insertQuery, _appDbContext.Connection_to_DB, transaction))
                         {
                             // Id is the first "?" in insertQuery, so it must be the first
                             // parameter added here.
@@ -93,6 +94,7 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                             insertCommand.Parameters.Add(new OleDbParameter("Even_numbered_week", classTime.EvenNumberedWeek));
 
                             int insertRowsAffected = insertCommand.ExecuteNonQuery();
+                            transaction.Commit();
                             return insertRowsAffected > 0;
                         }
                     }

@@ -57,8 +57,8 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
         }
 
         /// <summary>
-        /// This is a delete plus a re-insert with the same Id, with no transaction around them. If
-        /// the insert fails, the schedule row is lost.
+        /// This is a delete plus a re-insert with the same Id, in one transaction. If the insert
+        /// fails, disposing the transaction without Commit brings the schedule row back.
         /// </summary>
         public bool UpdateSchedule(Schedule schedule)
         {
@@ -72,13 +72,14 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                 {
                     _appDbContext.OpenConnection();
                 }
-                using (var deleteCommand = new OleDbCommand(deleteQuery, _appDbContext.Connection_to_DB))
+                using (var transaction = _appDbContext.Connection_to_DB.BeginTransaction())
+                using (var deleteCommand = new OleDbCommand(deleteQuery, _appDbContext.Connection_to_DB, transaction))
                 {
                     deleteCommand.Parameters.Add(new OleDbParameter("Id", schedule.Id));
                     int rowsAffected = deleteCommand.ExecuteNonQuery();
                     if (rowsAffected > 0)
                     {
-                        using (var insertCommand = new OleDbCommand(insertQuery, _appDbContext.Connection_to_DB))
+                        using (var insertCommand = new OleDbCommand(insertQuery, _appDbContext.Connection_to_DB, transaction))
                         {
                             // Id goes first to match the column list of insertQuery, and the five
                             // foreign keys follow in the same order as the columns.
@@ -90,6 +91,7 @@ namespace PhysicsIxbelia.BusinessLogic.Managers
                             insertCommand.Parameters.Add(new OleDbParameter("PavilionId", schedule.Pavilion.Id));
 
                             int insertRowsAffected = insertCommand.ExecuteNonQuery();
+                            transaction.Commit();
                             return insertRowsAffected > 0;
                         }
                     }
