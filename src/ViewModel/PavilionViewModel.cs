@@ -37,6 +37,8 @@ namespace PhysicsIxbelia.ViewModel
             {
                 selectedPavilion = value;
                 OnPropertyChanged();
+                // Auditorium reads through the selection, so a field bound to it shows the new one.
+                OnPropertyChanged(nameof(Auditorium));
             }
         }
 

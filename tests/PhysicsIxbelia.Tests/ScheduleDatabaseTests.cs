@@ -3,6 +3,7 @@ using PhysicsIxbelia.BusinessLogic.Managers;
 using PhysicsIxbelia.Data;
 using PhysicsIxbelia.ViewModel;
 using System;
+using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
@@ -99,6 +100,10 @@ namespace PhysicsIxbelia.Tests
             Assert.True(manager.AddPavilion(new Pavilion { Marking = "3", Auditorium = "210" }));
             var viewModel = new PavilionViewModel();
             Assert.Equal(new[] { "2105", "3210" }, viewModel.Pavilions.Select(p => p.Marking + p.Auditorium));
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            viewModel.SelectedPavilion = viewModel.Pavilions[1];
+            Assert.Equal(new[] { "SelectedPavilion", "Auditorium" }, changed);
 
             int firstId = viewModel.Pavilions[0].Id;
             Assert.True(manager.UpdatePavilion(new Pavilion { Id = firstId, Marking = "1", Auditorium = "001" }));
