@@ -208,33 +208,33 @@ Console.WriteLine(""Hello, World!"");
                             ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Id.ToString();
                             break;
                         case 1:
-                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Teacher.FullName.ToString();
+                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Teacher?.FullName.ToString();
                             break;
                         case 2:
-                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Subject.Name.ToString();
+                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Subject?.Name.ToString();
                             break;
                         case 3:
                             var subjectType_converter = new SubjectTypeConverter();
                             // Converters are called directly with null parameter and culture to
                             // give the same text the grid shows.
-                            ScheduleSelectionTextBlock.Text = subjectType_converter.Convert((content.DataContext as Schedule).Subject.Type, null, null, null).ToString();
+                            ScheduleSelectionTextBlock.Text = subjectType_converter.Convert((content.DataContext as Schedule).Subject?.Type, null, null, null).ToString();
                             break;
                         case 4:
-                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Group.Number.ToString();
+                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Group?.Number.ToString();
                             break;
                         case 5:
                             var time_converter = new TimeConverter();
-                            string StartLesson = time_converter.Convert((content.DataContext as Schedule).ClassTime.StartLesson, null, null, null).ToString();
-                            string EndLesson = time_converter.Convert((content.DataContext as Schedule).ClassTime.EndLesson, null, null, null).ToString();
+                            string StartLesson = time_converter.Convert((content.DataContext as Schedule).ClassTime?.StartLesson, null, null, null).ToString();
+                            string EndLesson = time_converter.Convert((content.DataContext as Schedule).ClassTime?.EndLesson, null, null, null).ToString();
                             ScheduleSelectionTextBlock.Text = StartLesson + " - " + EndLesson;
                             break;
                         case 6:
                             var dayOfWeek_converter = new DayOfWeekConverter();
-                            ScheduleSelectionTextBlock.Text = dayOfWeek_converter.Convert((content.DataContext as Schedule).ClassTime.DayWeek, null, null, null).ToString();
+                            ScheduleSelectionTextBlock.Text = dayOfWeek_converter.Convert((content.DataContext as Schedule).ClassTime?.DayWeek, null, null, null).ToString();
                             break;
                         case 7:
                             var parity_converter = new ParityConverter();
-                            ScheduleSelectionTextBlock.Text = parity_converter.Convert((content.DataContext as Schedule).ClassTime.EvenNumberedWeek, null, null, null).ToString();
+                            ScheduleSelectionTextBlock.Text = parity_converter.Convert((content.DataContext as Schedule).ClassTime?.EvenNumberedWeek, null, null, null).ToString();
                             break;
                         case 8:
                             var pavilion_converter = new PavilionConverter();
@@ -242,12 +242,13 @@ Console.WriteLine(""Hello, World!"");
                             break;
                     }
                     // Each combo selects the item whose Id the entry holds; an Id that no item
-                    // has leaves that combo with no selection.
-                    ThisMainTeacherComboBox.SelectedValue = (content.DataContext as Schedule).Teacher.Id;
-                    ThisMainClassTimeComboBox.SelectedValue = (content.DataContext as Schedule).ClassTime.Id;
-                    ThisMainSubjectComboBox.SelectedValue = (content.DataContext as Schedule).Subject.Id;
-                    ThisMainGroupComboBox.SelectedValue = (content.DataContext as Schedule).Group.Id;
-                    ThisMainPavilionComboBox.SelectedValue = (content.DataContext as Schedule).Pavilion.Id;
+                    // has, or a related row that was deleted and so reads back as null, leaves
+                    // that combo with no selection.
+                    ThisMainTeacherComboBox.SelectedValue = (content.DataContext as Schedule).Teacher?.Id;
+                    ThisMainClassTimeComboBox.SelectedValue = (content.DataContext as Schedule).ClassTime?.Id;
+                    ThisMainSubjectComboBox.SelectedValue = (content.DataContext as Schedule).Subject?.Id;
+                    ThisMainGroupComboBox.SelectedValue = (content.DataContext as Schedule).Group?.Id;
+                    ThisMainPavilionComboBox.SelectedValue = (content.DataContext as Schedule).Pavilion?.Id;
                 }
             }
         }

@@ -328,7 +328,8 @@ namespace PhysicsIxbelia.ViewModel
         }
         /// <summary>
         /// Filters combine with AND and match by case-sensitive substring. With IdFilter "1", ids
-        /// 1, 10 and 21 all pass.
+        /// 1, 10 and 21 all pass. An entry whose teacher, subject, group, time or room was deleted
+        /// holds null there, and a filter on that column passes over it.
         /// </summary>
         private void ApplyFilter()
         {
@@ -346,11 +347,11 @@ namespace PhysicsIxbelia.ViewModel
             {
                 // FullName joins surname, first name and patronymic with single spaces, so "Ivanov
                 // I" matches only if the first name starts with I.
-                filtered = filtered.Where(s => s.Teacher.FullName.Contains(TeacherFilter));
+                filtered = filtered.Where(s => s.Teacher != null && s.Teacher.FullName.Contains(TeacherFilter));
             }
             if (!string.IsNullOrEmpty(SubjectNameFilter))
             {
-                filtered = filtered.Where(s => s.Subject.Name.Contains(SubjectNameFilter));
+                filtered = filtered.Where(s => s.Subject != null && s.Subject.Name.Contains(SubjectNameFilter));
             }
             if (!string.IsNullOrEmpty(SubjectTypeFilter))
             {
@@ -358,39 +359,39 @@ namespace PhysicsIxbelia.ViewModel
                 // so the user types what the grid displays.
                 var converter = new SubjectTypeConverter();
 
-                filtered = filtered.Where(s => converter.Convert(s.Subject.Type, null, null, null)
+                filtered = filtered.Where(s => s.Subject != null && converter.Convert(s.Subject.Type, null, null, null)
                                            .ToString().Contains(SubjectTypeFilter));
             }
             if (!string.IsNullOrEmpty(GroupFilter))
             {
-                filtered = filtered.Where(s => s.Group.Number.ToString().Contains(GroupFilter));
+                filtered = filtered.Where(s => s.Group != null && s.Group.Number.ToString().Contains(GroupFilter));
             }
             if (!string.IsNullOrEmpty(TimeFilter))
             {
                 // Uses the same HH:mm format as FormattedClassTime, so typed text such as "08:30 -
                 // 10" matches what the grid shows.
-                filtered = filtered.Where(s => $"{s.ClassTime.StartLesson:HH:mm} - {s.ClassTime.EndLesson:HH:mm}"
+                filtered = filtered.Where(s => s.ClassTime != null && $"{s.ClassTime.StartLesson:HH:mm} - {s.ClassTime.EndLesson:HH:mm}"
                                            .Contains(TimeFilter));
             }
             if (!string.IsNullOrEmpty(DayFilter))
             {
                 var converter = new DayOfWeekConverter();
                 // DayWeek is matched by its converted display text rather than its integer value.
-                filtered = filtered.Where(s => converter.Convert(s.ClassTime.DayWeek, null, null, null)
+                filtered = filtered.Where(s => s.ClassTime != null && converter.Convert(s.ClassTime.DayWeek, null, null, null)
                                            .ToString().Contains(DayFilter));
             }
             if (!string.IsNullOrEmpty(ParityFilter))
             {
                 var converter = new ParityConverter();
                 // Parity is matched by the converter's text for the bool, not by true or false.
-                filtered = filtered.Where(s => converter.Convert(s.ClassTime.EvenNumberedWeek, null, null, null)
+                filtered = filtered.Where(s => s.ClassTime != null && converter.Convert(s.ClassTime.EvenNumberedWeek, null, null, null)
                                            .ToString().Contains(ParityFilter));
             }
             if (!string.IsNullOrEmpty(PavilionFilter))
             {
                 // Marking and Auditorium are joined with no separator, so "A" and "101" match the
                 // filter "A101".
-                filtered = filtered.Where(s => (s.Pavilion.Marking + s.Pavilion.Auditorium)
+                filtered = filtered.Where(s => s.Pavilion != null && (s.Pavilion.Marking + s.Pavilion.Auditorium)
                                            .ToString().Contains(PavilionFilter));
             }
 

@@ -273,6 +273,8 @@ namespace PhysicsIxbelia.Tests
             // Its update fails on the missing teacher, and the entry stays as it was.
             Assert.False(manager.UpdateSchedule(read));
             Assert.Equal(read.Id, Assert.Single(manager.GetAllScheduleList()).Id);
+            // A filter on the teacher column passes over it.
+            Assert.Empty(new MainViewModel { TeacherFilter = "Иванов" }.FilteredSchedules);
         }
 
         [Fact]
