@@ -661,16 +661,19 @@ Console.WriteLine(""Hello, World!"");
                 {
                     if (DateTime.TryParse(ThisEndLessonTimeTextBox.Text, out DateTime endTime))
                     {
-                        // Unlike the other tabs, the selected grid object itself is changed before
-                        // the manager call, so the grid shows the new values even if the update
-                        // fails.
-                        selectedClassTime.StartLesson = startTime;
-                        selectedClassTime.EndLesson = endTime;
-                        selectedClassTime.DayWeek = ThisDayOfWeekComboBox.SelectedIndex;
-                        selectedClassTime.EvenNumberedWeek = ThisParityComboBox.SelectedIndex == 1;
+                        // As on the other tabs, a new object carries the values, so the selected
+                        // grid object keeps what is saved if the update fails.
+                        ClassTime newClassTime = new ClassTime
+                        {
+                            Id = selectedClassTime.Id,
+                            StartLesson = startTime,
+                            EndLesson = endTime,
+                            DayWeek = ThisDayOfWeekComboBox.SelectedIndex,
+                            EvenNumberedWeek = ThisParityComboBox.SelectedIndex == 1
+                        };
 
                         ClassTimeManager manager = new ClassTimeManager();
-                        bool isUpdated = manager.UpdateClassTime(selectedClassTime);
+                        bool isUpdated = manager.UpdateClassTime(newClassTime);
                         if (isUpdated)
                         {
                             ClearInputs_ClassTime();
