@@ -11,7 +11,7 @@ namespace PhysicsIxbelia.BusinessLogic.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is bool even && even ? "Четная" : "Нечетная";
+            return value is bool even ? (even ? "Четная" : "Нечетная") : "";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
