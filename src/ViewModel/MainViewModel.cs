@@ -368,10 +368,9 @@ namespace PhysicsIxbelia.ViewModel
             }
             if (!string.IsNullOrEmpty(TimeFilter))
             {
-                // Uses the same HH:mm format as FormattedClassTime, so typed text such as "08:30 -
-                // 10" matches what the grid shows.
-                filtered = filtered.Where(s => s.ClassTime != null && $"{s.ClassTime.StartLesson:HH:mm} - {s.ClassTime.EndLesson:HH:mm}"
-                                           .Contains(TimeFilter));
+                // Matches FormattedClassTime, so typed text such as "08:30 - 10" matches what the
+                // grid shows; with no class time it is empty and matches no filter.
+                filtered = filtered.Where(s => s.FormattedClassTime.Contains(TimeFilter));
             }
             if (!string.IsNullOrEmpty(DayFilter))
             {
