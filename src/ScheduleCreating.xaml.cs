@@ -8,7 +8,6 @@ using System.Windows.Input;
 using PhysicsIxbelia.BusinessLogic.Converter;
 using PhysicsIxbelia.ViewModel;
 using PhysicsIxbelia.BusinessLogic;
-using System.Reflection;
 using System.Windows.Markup;
 using MdXaml;
 
@@ -193,9 +192,6 @@ Console.WriteLine(""Hello, World!"");
                 {
                     int selectedColumnIndex = dataGrid.CurrentCell.Column.DisplayIndex;
 
-                    // Получаем свойства объекта
-                    PropertyInfo[] properties = selectedItem.GetType().GetProperties();
-
                     var cellInfo = ScheduleGrid.CurrentCell;
 
                     // Получите содержимое ячейки
@@ -208,10 +204,10 @@ Console.WriteLine(""Hello, World!"");
                             ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Id.ToString();
                             break;
                         case 1:
-                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Teacher?.FullName.ToString();
+                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Teacher?.FullName;
                             break;
                         case 2:
-                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Subject?.Name.ToString();
+                            ScheduleSelectionTextBlock.Text = (content.DataContext as Schedule).Subject?.Name;
                             break;
                         case 3:
                             var subjectType_converter = new SubjectTypeConverter();
@@ -262,7 +258,7 @@ Console.WriteLine(""Hello, World!"");
             {
                 Schedule newSchedule = new Schedule();
                 // Each Id is the chosen item's own Id, which the combo gives as its SelectedValue.
-                newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex == -1 ? newSchedule.ClassTime.Id = -1 : (int)ThisMainClassTimeComboBox.SelectedValue;
+                newSchedule.ClassTime.Id = ThisMainClassTimeComboBox.SelectedIndex != -1 ? (int)ThisMainClassTimeComboBox.SelectedValue : -1;
                 newSchedule.Group.Id = ThisMainGroupComboBox.SelectedIndex != -1 ? (int)ThisMainGroupComboBox.SelectedValue : -1;
                 newSchedule.Pavilion.Id = ThisMainPavilionComboBox.SelectedIndex != -1 ? (int)ThisMainPavilionComboBox.SelectedValue : -1;
                 newSchedule.Subject.Id = ThisMainSubjectComboBox.SelectedIndex != -1 ? (int)ThisMainSubjectComboBox.SelectedValue : -1;
@@ -389,17 +385,17 @@ Console.WriteLine(""Hello, World!"");
             // one click.
             if (newTeacher.Last_name == "")
             {
-                ThisTeacherLastnameError.Content = ("Поле не может быть пустым");
+                ThisTeacherLastnameError.Content = "Поле не может быть пустым";
                 errorCheck = false;
             }
             if (newTeacher.First_name == "")
             {
-                ThisTeacherFirstNameError.Content = ("Поле не может быть пустым");
+                ThisTeacherFirstNameError.Content = "Поле не может быть пустым";
                 errorCheck = false;
             }
             if (newTeacher.Patronymic == "")
             {
-                ThisTeacherPatronymicError.Content = ("Поле не может быть пустым");
+                ThisTeacherPatronymicError.Content = "Поле не может быть пустым";
                 errorCheck = false;
             }
             if (errorCheck)
