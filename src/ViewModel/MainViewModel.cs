@@ -2,10 +2,8 @@ using System.Collections.ObjectModel;
 using PhysicsIxbelia.Data;
 using System.Collections.Generic;
 using PhysicsIxbelia.BusinessLogic.Managers;
-using System.Windows;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using System.Windows.Controls;
 using PhysicsIxbelia.BusinessLogic.Converter;
 using System.Linq;
 
@@ -390,8 +388,7 @@ namespace PhysicsIxbelia.ViewModel
             {
                 // Marking and Auditorium are joined with no separator, so "A" and "101" match the
                 // filter "A101".
-                filtered = filtered.Where(s => s.Pavilion != null && (s.Pavilion.Marking + s.Pavilion.Auditorium)
-                                           .ToString().Contains(PavilionFilter));
+                filtered = filtered.Where(s => s.Pavilion != null && (s.Pavilion.Marking + s.Pavilion.Auditorium).Contains(PavilionFilter));
             }
 
             // A new collection is built each time, so bindings see a FilteredSchedules change and

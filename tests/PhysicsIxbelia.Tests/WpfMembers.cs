@@ -1,6 +1,5 @@
 // There only so that the tests can compile MainViewModel and the converters on Linux, where
-// net10.0 has no WPF: the two WPF members that they name, and the namespace that MainViewModel
-// imports.
+// net10.0 has no WPF: the two WPF members that they name.
 using System;
 using System.Globalization;
 
@@ -17,8 +16,4 @@ namespace System.Windows.Data
     {
         public static readonly object DoNothing = new object();
     }
-}
-
-namespace System.Windows.Controls
-{
 }
